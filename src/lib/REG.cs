@@ -155,6 +155,7 @@ namespace obrorix.lib
 		{
 			int retval = 0;
 			RegistryValueKind rkind;
+			if(curkey.GetValue(prop) == null) return 0;
 			try
 			{
 				// GetValueKind throws when the value does not exist; that case returns 0.

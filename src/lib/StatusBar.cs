@@ -277,6 +277,7 @@ namespace obrorix.lib
       // CodeBase is a file URI; the replacements turn it into a plain Windows path, with "%20"
       // read as a space.
       Uri uri = new Uri(asm.CodeBase);
+      if (Path.DirectorySeparatorChar == '/') return uri.LocalPath;
       string path = uri.AbsoluteUri;
       path = path.Replace(@"file:///", "");
       path = path.Replace("%20", " ");

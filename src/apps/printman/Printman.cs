@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using obrorix.lib;
+using StatusBar = obrorix.lib.StatusBar;
 
 namespace obrorix.apps.printman
 {

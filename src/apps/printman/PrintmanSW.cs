@@ -175,12 +175,12 @@ namespace obrorix.apps.printman
             // Element 0 is the sheet's paper size code; code 12 is the user-defined case.
             int fId = (int)para[0];
 
-            // The cast binds to para[5] and para[6] alone, so fractions drop before scaling. For
-            // example, 2 and 1 give 20001000. Values of 215 or more in para[5] overflow int.
+            // Width and height in metres give width in mm * 10000 + height in mm, so 0.42 and
+            // 0.297 give 4200297.
             if (para[0] == 12)
             {
                 // test für individuelle Formate
-                fId = (int)para[5] * 10000000 + (int)para[6] * 1000;
+                fId = (int)(para[5] * 10000000 + para[6] * 1000);
             }
 
             return fId;
