@@ -45,13 +45,13 @@ namespace printman.Tests
         public void Print_SheetsWithoutProfileOrPrinter_GiveOneError()
         {
             Settings.Load(Settings.MainSection(9, 1) + Settings.Format(1, 8, "Fehlt"));
-            SWX.app = new SldWorks.SldWorks(Settings.Drawing("Z", "A;8", "B;9"));
+            SWX.app = new SldWorks.SldWorks(Settings.Drawing("Z", "A;8", "B;9", "C;0"));
 
             string output = Settings.Output(PrintmanSW.Print);
 
             Assert.DoesNotContain("PrintOut", output);
             Assert.Equal("Fehler beim Plot, bitte prüfen Sie die Konfiguration!\n\n  Blatt 01: Drucker zu Format 08 nicht gefunden.\r\n"
-                + "  Blatt 02: Format 09 nicht in Konfiguration gefunden.", Settings.Error());
+                + "  Blatt 02: Format 09 nicht in Konfiguration gefunden.\r\n  Blatt 03: Format 00 nicht in Konfiguration gefunden.", Settings.Error());
 
             // no SolidWorks running
             Settings.Load(Settings.MainSection(1, 0));

@@ -35,14 +35,16 @@ namespace printman.Tests
         [Fact]
         public void GetFormatId_UserDefinedSizes_FindTheirOwnProfiles()
         {
-            Settings.Load(Settings.MainSection(9, 2) + Settings.Format(1, 4200297, "Laser") + Settings.Format(2, 2970210, "Plotter"));
-            SWX.app = new SldWorks.SldWorks(Settings.Drawing("Z", "A;12;0.42;0.297", "B;12;0.297;0.21"));
+            Settings.Load(Settings.MainSection(9, 3) + Settings.Format(1, 4200297, "Laser") + Settings.Format(2, 2970210, "Plotter")
+                + Settings.Format(3, 12610297, "Laser"));
+            SWX.app = new SldWorks.SldWorks(Settings.Drawing("Z", "A;12;0.42;0.297", "B;12;0.297;0.21", "C;12;1.261;0.297"));
 
             string output = Settings.Output(PrintmanSW.Print);
 
             Assert.False(StatusBar.isErr);
             Assert.Contains("sheet=A printer=Laser", output);
             Assert.Contains("sheet=B printer=Plotter", output);
+            Assert.Contains("sheet=C printer=Laser", output);
         }
 
         [Fact]
@@ -82,11 +84,12 @@ namespace printman.Tests
         [Fact]
         public void LoadLineSet_WritesWidthsInMillimetres_IdBelowOneChangesNothing()
         {
-            Settings.Load(Settings.MainSection(0, 0) + "[LineSet02]\n01=350\n03=250\n");
+            Settings.Load(Settings.MainSection(0, 0) + "[LineSet02]\n01=350\n03=250\n04=50.5\n");
             SWX.doc = (SldWorks.ModelDoc2)new SldWorks.SldWorks(Settings.Drawing("Z", "A;8")).ActiveDoc;
 
-            string output = Settings.Output(() => opt.LoadLineSet(2));
-            Assert.Equal("SetUserPreferenceDoubleValue 48 0.35\nSetUserPreferenceDoubleValue 50 0.25\n", output.Replace("\r", ""));
+            string output = null;
+            Settings.InCulture("en-US", () => output = Settings.Output(() => opt.LoadLineSet(2)));
+            Assert.Equal("SetUserPreferenceDoubleValue 48 0.35\nSetUserPreferenceDoubleValue 50 0.25\nSetUserPreferenceDoubleValue 51 0.0505\n", output.Replace("\r", ""));
             Assert.Equal("", Settings.Output(() => opt.LoadLineSet(0)));
         }
 
@@ -104,6 +107,7 @@ namespace printman.Tests
             Assert.Equal(7, ini.GetInt("x", 7));
             Assert.Equal(7, ini.GetInt("fehlt", 7));
             Assert.Equal(2.5, ini.GetDbl("d", 1));
+            Settings.InCulture("en-US", () => Assert.Equal(2.5, ini.GetDbl("d", 1)));
             Assert.Equal(1.5, ini.GetDbl("x", 1.5));
             Assert.Equal(3, ini.GetCount("a"));
             Assert.Equal(4, ini.GetCount("b"));
@@ -175,7 +179,7 @@ namespace printman.Tests
                 OPT.reg.SetInt("frmTest.WinW", 99999);
                 OPT.reg.SetInt("frmTest.WinH", 200);
                 OPT.LoadFormSettingsReg();
-                Assert.Equal(new Rectangle(0, screen.Height - 300, screen.Width, 200), frm.Bounds);
+                Assert.Equal(new Rectangle(0, screen.Height - 200, screen.Width, 200), frm.Bounds);
             }
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
 using obrorix.apps.printman;
@@ -62,6 +63,15 @@ namespace printman.Tests
             try { act(); }
             finally { Console.SetOut(stdout); }
             return text.ToString();
+        }
+
+        // runs act in another culture than the start's
+        public static void InCulture(string name, Action act)
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo(name);
+            try { act(); }
+            finally { CultureInfo.CurrentCulture = culture; }
         }
 
         // the stored error as the status label shows it

@@ -68,20 +68,22 @@ namespace obrorix.cad
             else if (docType == swDocumentTypes_e.swDocDRAWING)
             {
                 drw = (DrawingDoc)doc;
-                // Only DrwMod opens the referenced model; for other modes mod keeps whatever it
-                // held from an earlier call.
-                if (mode == linkMode_DrwMod) mod = GetModelFromDrawing(drw);
+                // Every mode left here (part, assembly, model, DrwMod) takes the drawing's
+                // referenced model.
+                mod = GetModelFromDrawing(drw);
                 if (mod != null)
                 {
                     docType = (swDocumentTypes_e)((IModelDoc2)mod).GetType();
-                    // Keeps a model from a drawing only if its type equals mode; for DrwMod (5)
-                    // this is never so, so mod is cleared.
-                    if ((int)docType != mode && mode != linkMode_Mod) mod = null;
+                    // Keeps a model from a drawing only if its type equals mode; Mod and DrwMod
+                    // keep any model.
+                    if ((int)docType != mode && mode != linkMode_Mod && mode != linkMode_DrwMod) mod = null;
                 }
             }
             else
             {
-                mod = null;
+                // An active part or assembly is the model in Mod mode; no drawing is linked.
+                mod = mode == linkMode_Mod ? doc : null;
+                drw = null;
             }
 
             switch (mode)

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.Text;
 using System.Windows.Forms;
 using System.IO;
@@ -197,14 +198,14 @@ namespace obrorix.lib
 
 		/// <summary>
 		/// read double from ini file
-		/// internally '.' -> ','
+		/// internally ',' -> '.'
 		/// </summary>
 		public double GetDbl(string key, double defaultValue=0.0)
 		{
 			double ret;
 			string val	= GetStr(key, "");
-			val			= val.Replace(".", ",");
-			try   { ret = Convert.ToDouble(val); }
+			val			= val.Replace(",", ".");
+			try   { ret = Convert.ToDouble(val, CultureInfo.InvariantCulture); }
 			catch { ret = defaultValue; }
 			return ret;
 		}

@@ -70,6 +70,7 @@ namespace obrorix.lib
 			offset = firstItem;
 			if(section != "") ini.Configure(section);
 			count  = ini.GetInt(keyCount, 0);
+			active = ini.GetInt(keyActive, offset);
 			Resize();
 			for(int i=0; i<count; i++) 
 			{

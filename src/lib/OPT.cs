@@ -62,11 +62,10 @@ namespace obrorix.lib
                 dY = reg.GetInt(frm.Name + "." + REG.keyWinH);
             }
 
-            // Top is clamped with the old Height, while Left comes after Width and uses the new
-            // width.
-            frm.Top = OBRORIX.Clamp(pY, 0, Screen.PrimaryScreen.Bounds.Height - frm.Height);
+            // Top and Left come after Height and Width and are clamped with the new size.
             frm.Width = OBRORIX.Clamp(dX, 0, Screen.PrimaryScreen.Bounds.Width);
             frm.Height = OBRORIX.Clamp(dY, 0, Screen.PrimaryScreen.Bounds.Height);
+            frm.Top = OBRORIX.Clamp(pY, 0, Screen.PrimaryScreen.Bounds.Height - frm.Height);
             frm.Left = OBRORIX.Clamp(pX, 0, Screen.PrimaryScreen.Bounds.Width - frm.Width);
         }
 
@@ -121,9 +120,9 @@ namespace obrorix.lib
         public static void LoadUI(NumericUpDown chBox)
         {
             string key = keyUICfg + chBox.Name;
-            // Throws ArgumentOutOfRangeException if the stored value lies outside the control's
-            // Minimum..Maximum.
-            chBox.Value = (decimal)reg.GetInt(key);
+            // A stored value outside the control's Minimum..Maximum, such as 0 for a missing or
+            // -32768 for an unreadable one, is held in that range.
+            chBox.Value = OBRORIX.Clamp(reg.GetInt(key), (int)chBox.Minimum, (int)chBox.Maximum);
         }
     }
 }

@@ -82,9 +82,9 @@ namespace obrorix.lib
 			keyPath        = "";
 			if(write)
 			{
-				// CreateSubKey makes the key if it is missing; the handle is then replaced by a
-				// writable OpenSubKey, so the first handle is left for the finalizer.
-				curkey     = Registry.LocalMachine.CreateSubKey(regPath);
+				// CreateSubKey makes the key if it is missing and its handle is closed; a writable
+				// OpenSubKey then gives curkey.
+				Registry.LocalMachine.CreateSubKey(regPath).Close();
 				curkey     = Registry.LocalMachine.OpenSubKey(regPath, write);
 				keyPath    = regPath;
 				ret        = true;
@@ -110,7 +110,7 @@ namespace obrorix.lib
 			keyPath        = "";
 			if(write)
 			{
-				curkey     = Registry.CurrentUser.CreateSubKey(regPath);
+				Registry.CurrentUser.CreateSubKey(regPath).Close();
 				curkey     = Registry.CurrentUser.OpenSubKey(regPath, true);
 				keyPath    = regPath;
 				ret        = true;

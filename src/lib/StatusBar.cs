@@ -127,34 +127,29 @@ namespace obrorix.lib
     {
       StatusTimer.Stop();
       int iv = tmrIntervall;
-      if (lbl != null)
+      // A label given takes both the colour and the text in place of the labels from Init.
+      Label txt = lbl != null ? lbl : StatusBar.lblTxtA;
+      // Colour goes to the colour label when one is set, otherwise to the text label itself;
+      // Init must have run first, or StatusTimer and both labels are null here.
+      Control ctrl = lbl != null ? lbl : StatusBar.lblColA != null ? lblColA : lblTxtA;
+      if (key == StatusBar.keyNull) ctrl.BackColor = StatusBar.colIdle;
+      else if (key == StatusBar.keyInfo) ctrl.BackColor = StatusBar.colInfo;
+      else if (key == StatusBar.keyWarn) ctrl.BackColor = StatusBar.colWarn;
+      else if (key == StatusBar.keyAction) ctrl.BackColor = StatusBar.colWorking;
+      else if (key == StatusBar.keyError)
       {
-        lbl.BackColor = StatusBar.colError;
+        ctrl.BackColor = StatusBar.colError;
+        // Errors stay visible twice as long before the timer resets to ready, e.g. 1000 ms
+        // becomes 2000 ms.
+        iv *= 2;
       }
-      else
-      {
-        // Colour goes to the colour label when one is set, otherwise to the text label itself;
-        // Init must have run first, or StatusTimer and both labels are null here.
-        Control ctrl = StatusBar.lblColA != null ? lblColA : lblTxtA;
-        if (key == StatusBar.keyNull) ctrl.BackColor = StatusBar.colIdle;
-        else if (key == StatusBar.keyInfo) ctrl.BackColor = StatusBar.colInfo;
-        else if (key == StatusBar.keyWarn) ctrl.BackColor = StatusBar.colWarn;
-        else if (key == StatusBar.keyAction) ctrl.BackColor = StatusBar.colWorking;
-        else if (key == StatusBar.keyError)
-        {
-          ctrl.BackColor = StatusBar.colError;
-          // Errors stay visible twice as long before the timer resets to ready, e.g. 1000 ms
-          // becomes 2000 ms.
-          iv *= 2;
-        }
 
-        if (StatusBar.lblTxtA != null)
-        {
-          StatusBar.lblTxtA.Text = msg != null ? msg : "";
-          // The interval is rewritten on every call, so a doubled error interval never carries
-          // over to the next message.
-          StatusTimer.Interval = iv;
-        }
+      if (txt != null)
+      {
+        txt.Text = msg != null ? msg : "";
+        // The interval is rewritten on every call, so a doubled error interval never carries
+        // over to the next message.
+        StatusTimer.Interval = iv;
       }
       // Repaints the labels at once, so a message shows even while the caller keeps the UI thread
       // busy.

@@ -55,8 +55,8 @@ namespace obrorix.apps.printman
 
                 // act follows FindSetup: negative means the format has no printer, positive means
                 // the format is missing. For example, -4 adds " Drucker zu Format 04 nicht
-                // gefunden."
-                if (act != 0)
+                // gefunden." Format 0 without a setup gives 0 and reads as missing.
+                if (act != 0 || psCur == null)
                 {
                     if (err != "") err += "\r\n";
                     e1++;
@@ -64,7 +64,7 @@ namespace obrorix.apps.printman
                     err += String.Format(Messages.errMain, i + 1);
                     if (act < 0)
                         err += String.Format(Messages.errPrinter, Math.Abs(act));
-                    if (act > 0)
+                    if (act >= 0)
                         err += String.Format(Messages.errFormat, Math.Abs(act));
                 }
             }
@@ -116,7 +116,7 @@ namespace obrorix.apps.printman
             int act = FindSetup(formatId);
 
             // printing
-            if (act == 0)
+            if (psCur != null)
             {
                 // open sheet
                 opt.LoadLineSet(psCur.lineSet);
@@ -180,7 +180,7 @@ namespace obrorix.apps.printman
             if (para[0] == 12)
             {
                 // test für individuelle Formate
-                fId = (int)(para[5] * 10000000 + para[6] * 1000);
+                fId = (int)Math.Round(para[5] * 10000000 + para[6] * 1000);
             }
 
             return fId;

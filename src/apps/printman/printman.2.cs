@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing.Printing;
+using System.Globalization;
 using obrorix.lib;
 using obrorix.cad;
 
@@ -166,10 +167,10 @@ namespace obrorix.apps.printman
                 string val = ini.GetStr(String.Format("{0:00}",i), "");
                 if(val!="")
                 {
-                    // Values are divided by 1000, so 350 becomes 0.35. Parse uses the current
-                    // culture after replacing the dot with a comma, and throws on text that is not
+                    // Values are divided by 1000, so 350 becomes 0.35. Parse uses the invariant
+                    // culture after replacing a comma with the dot, and throws on text that is not
                     // a number.
-                    double dVal = Double.Parse(val.Replace(".",","))/1000.0;
+                    double dVal = Double.Parse(val.Replace(",","."), CultureInfo.InvariantCulture)/1000.0;
                     log.Debug(String.Format(" - {0:00} = {1:0.0}", i, dVal));
 
                     // Width i is written to preference 47+i, so 01 to 08 map to 48 to 55. SWX.doc
