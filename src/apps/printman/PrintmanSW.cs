@@ -23,7 +23,7 @@ namespace obrorix.apps.printman
             if (StatusBar.isErr) return;
 
             // bring on
-            SWX.Link(3);
+            SWX.Link(SWX.linkMode_Drw);
             if (StatusBar.isErr) return;
 
             Sheet curSheet = SWX.drw.GetCurrentSheet();
@@ -44,7 +44,6 @@ namespace obrorix.apps.printman
             else { p1 = pos; p2 = pos; }
    
             string err = "";
-            int e1 = 0;
             for (int i = p1; i <= p2; i++)
             {
                 // GetFormatId and PrintSheet read the current sheet, so activation must precede
@@ -59,7 +58,6 @@ namespace obrorix.apps.printman
                 if (act != 0 || psCur == null)
                 {
                     if (err != "") err += "\r\n";
-                    e1++;
 
                     err += String.Format(Messages.errMain, i + 1);
                     if (act < 0)
@@ -194,9 +192,8 @@ namespace obrorix.apps.printman
             // Returns 0 when found with a printer, -formatId when found with printerId -1, and
             // formatId when absent. The first matching entry wins.
             int ret = formatId;
-            int lenX = opt.psList.Count;
 
-            for (int i = 0; i < lenX; i++)
+            for (int i = 0; i < opt.psList.Count; i++)
             {
                 if (opt.psList[i].formatId == formatId)
                 {
