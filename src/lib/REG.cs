@@ -184,14 +184,9 @@ namespace obrorix.lib
 		/// Holt eine Liste der in diesem Key enthaltenen Subkeys
 		/// </summary>
 		/// <returns>Array der Subkeys</returns>
-		public string[] GSubKeys()
+		public string[] GetSubKeys()
 		{
-			string [] skeys	= curkey.GetSubKeyNames() ;
-			string [] retval;
-			int syze		= skeys.GetLength(0);
-			retval			= new string[syze];
-			skeys.CopyTo(retval, 0);
-			return retval;
+			return curkey.GetSubKeyNames();
 		}
 		#endregion
 
@@ -231,7 +226,7 @@ namespace obrorix.lib
 		/// sets a registry value of type int
 		/// </summary>
 		/// <param name="prop">property name</param>
-		public void StDVal(string prop, int val)
+		public void SetDWord(string prop, int val)
 		{
 			// SetValue with DWord kind must convert the string; this relies on the registry API
 			// accepting a numeric string.
