@@ -122,7 +122,7 @@ namespace obrorix.lib
 		{
 			StringBuilder sb = new StringBuilder(255);
 			// Values longer than 254 characters are cut off by the 255-character buffer.
-			int i = GetPrivateProfileString(iniSec, key, "", sb, 255, iniFile);
+			GetPrivateProfileString(iniSec, key, "", sb, 255, iniFile);
 			string val = sb.ToString();
 			// An empty value in the file and a missing key both give the default.
 			if(val=="" && defaultValue!="")  val = defaultValue;

@@ -34,8 +34,8 @@ namespace obrorix.lib
         public static void Init(Form frmIn)
         {
             frm = frmIn;
-            ini = new obrorix.lib.INI(frm.Name, false);
-            reg = new obrorix.lib.REG();
+            ini = new INI(frm.Name, false);
+            reg = new REG();
         }
 
         // ------------------

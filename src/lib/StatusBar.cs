@@ -111,10 +111,10 @@ namespace obrorix.lib
       StatusTimer.Start();
     }
 
-    public static void Say(bool choise, string txtTrue, string txtFalse)
+    public static void Say(bool choice, string txtTrue, string txtFalse)
     {
 
-        if (choise) 
+        if (choice) 
           Say(txtTrue,StatusBar.keyInfo);
         else
           Say(txtFalse,StatusBar.keyInfo);

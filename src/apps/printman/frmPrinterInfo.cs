@@ -164,11 +164,9 @@ namespace obrorix.apps.printman
         public void ShowPrinters()
         {
             cbPrinters.Items.Clear();
-            string s;
             for (int x = 0; x < PrinterSettings.InstalledPrinters.Count; x++)
             {
-                s = PrinterSettings.InstalledPrinters[x];
-                cbPrinters.Items.Add(s);
+                cbPrinters.Items.Add(PrinterSettings.InstalledPrinters[x]);
             }
             // Setting SelectedIndex raises SelectedIndexChanged, which fills both lists for the
             // first printer. With no printers, both lists stay empty.
